@@ -82,6 +82,7 @@ namespace BattlefieldCleaner
 			btnFindFolder.Click += btnFindFolder_Click;
 			btnRenameMovies.Click += btnRenameMovies_Click;
 			cmbProfiles.SelectedIndexChanged += cmbProfiles_SelectedIndexChanged;
+			Load += Form1_Load;
 
 			ClientSize = new Size(480, 392);
 			Controls.AddRange(new Control[] { lblUser, tabMain, status });

@@ -104,6 +104,27 @@ namespace BattlefieldCleaner
 		}
 
 
+		/// <summary>
+		/// Lists the profile folders under the Documents folder's "Battlefield 2\Profiles" in both
+		/// profile lists, with dirList and profiles in the same order as the lists' items.
+		/// </summary>
+		private void Form1_Load(object sender, System.EventArgs e)
+		{
+			pDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Battlefield 2";
+			sDir = pDir + "\\Profiles"; //Locating profiles directory
+			if (Directory.Exists(sDir))
+			{
+				dirList = Directory.GetDirectories(sDir);
+				profiles = new string[dirList.Length];
+				for (int i=0; i<dirList.Length; i++)
+				{
+					profiles[i] = dirList[i]+"\\General.con";
+					cmbProfiles.Items.Add(Path.GetFileName(dirList[i]));
+					cmbHistory.Items.Add(Path.GetFileName(dirList[i]));
+				}
+			}
+		}
+
 		private void btnExit_Click(object sender, System.EventArgs e)
 		{
 			this.Close();

@@ -15,16 +15,39 @@ namespace BattlefieldCleaner.Tests
 	public class FormTests
 	{
 		private static readonly string home = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+		private static readonly string bf2 = Path.Combine(home, "Battlefield 2");
 		private static readonly string game = Path.Combine(home, "Game");
+		private static readonly string logo = Path.Combine(bf2, "LogoCache");
+		private static readonly string general = Path.Combine(bf2, "Profiles", "0001", "General.con");
 
 		public FormTests()
 		{
-			if (Directory.Exists(game))
+			foreach (string dir in new string[] { bf2, game })
 			{
-				Directory.Delete(game, true);
+				if (Directory.Exists(dir))
+				{
+					Directory.Delete(dir, true);
+				}
 			}
 			Directory.CreateDirectory(Path.Combine(game, "mods", "bf2", "Movies"));
 			Directory.CreateDirectory(Path.Combine(home, "NoMods", "bf2"));
+			Directory.CreateDirectory(Path.Combine(logo, "clan1", "inner"));
+			Directory.CreateDirectory(Path.Combine(logo, "clan2"));
+			File.WriteAllText(Path.Combine(logo, "keep.dat"), "x");
+			Directory.CreateDirectory(Path.Combine(bf2, "Profiles", "Default"));
+			File.WriteAllLines(Path.Combine(bf2, "Profiles", "Default", "General.con"), new string[] {
+				"GeneralSettings.setServerFilter \"\" 0",
+				"GeneralSettings.addFavouriteServer \"127.0.0.9\" 29900 \"Stock\"" });
+			Directory.CreateDirectory(Path.GetDirectoryName(general));
+			File.WriteAllLines(general, new string[] {
+				"GeneralSettings.setPlayerName \"Tester\"",
+				"GeneralSettings.setServerFilter \"\" 0",
+				"GeneralSettings.addFavouriteServer \"127.0.0.1\" 29900 \"Alpha\"",
+				"GeneralSettings.addFavouriteServer \"127.0.0.2\" 16865 \"Beta\"",
+				"addFavouriteServer \"127.0.0.3\" 29902 \"Bare\"",
+				"GeneralSettings.addServerHistory \"127.0.0.4\" 29900 \"Gamma\" 0",
+				"GeneralSettings.addServerHistory \"127.0.0.5\" 29901 \"Delta\" 0",
+				"GeneralSettings.setViewDistance 1" });
 		}
 
 		private static T Field<T>(Form1 form, string name)
@@ -53,6 +76,13 @@ namespace BattlefieldCleaner.Tests
 			Application.DoEvents();
 		}
 
+		private static void Choose(Form1 form, string tab, string list, string profile)
+		{
+			Select(form, tab);
+			Field<ComboBox>(form, list).SelectedItem = profile;
+			Application.DoEvents();
+		}
+
 		/// <summary>
 		/// Clicks Find Folder and answers the folder dialog with a folder under HOME.
 		/// </summary>
@@ -77,6 +107,16 @@ namespace BattlefieldCleaner.Tests
 			timer.Start();
 			Click(form, "tabMovies", "btnFindFolder");
 			timer.Dispose();
+		}
+
+		/// <summary>
+		/// The favourites grid's rows as "name|IP|port", read through the grid.
+		/// </summary>
+		private static string[] GridRows(Form1 form)
+		{
+			DataGrid grid = Field<DataGrid>(form, "tblFavs");
+			int count = grid.BindingContext[grid.DataSource, grid.DataMember].Count;
+			return Enumerable.Range(0, count).Select(i => grid[i, 0] + "|" + grid[i, 1] + "|" + grid[i, 2]).ToArray();
 		}
 
 		[Fact]
@@ -131,6 +171,80 @@ namespace BattlefieldCleaner.Tests
 				Click(form, "tabMovies", "btnRenameMovies");
 				Assert.EndsWith("Movies Have Already Been Disabled", text.Text);
 			}
+		}
+		[Fact]
+		public void CleanLogoCacheDeletesItsSubfoldersOnly()
+		{
+			using (Form1 form = Open())
+			{
+				Click(form, "tabLogo", "btnCleanLogo");
+				Assert.Empty(Directory.GetDirectories(logo));
+				Assert.True(File.Exists(Path.Combine(logo, "keep.dat")));
+				string text = Field<RichTextBox>(form, "txtLogoResults").Text;
+				Assert.Contains("clan1", text);
+				Assert.Contains("clan2", text);
+				Assert.EndsWith("2 Files Deleted", text);
+				Assert.False(Field<Button>(form, "btnCleanLogo").Enabled);
+			}
+		}
+
+		[Fact]
+		public void ChoosingAProfileShowsItsFavourites()
+		{
+			using (Form1 form = Open())
+			{
+				Choose(form, "tabFav", "cmbProfiles", "0001");
+				Assert.Equal(new string[] { "Alpha|127.0.0.1|16567", "Beta|127.0.0.2|16767" }, GridRows(form));
+				Choose(form, "tabFav", "cmbProfiles", "Default");
+				Assert.Empty(GridRows(form));
+			}
+		}
+
+		[Fact]
+		public void ApplyChangesWritesTheGridsFavourites()
+		{
+			using (Form1 form = Open())
+			{
+				Choose(form, "tabFav", "cmbProfiles", "0001");
+				DataGrid grid = Field<DataGrid>(form, "tblFavs");
+				grid[0, 0] = "Alpha Two";
+				// A new row, as typing into the grid's last line makes one.
+				CurrencyManager rows = (CurrencyManager)grid.BindingContext[grid.DataSource, grid.DataMember];
+				rows.AddNew();
+				grid[2, 0] = "New";
+				grid[2, 1] = "127.0.0.6";
+				grid[2, 2] = "16568";
+				rows.EndCurrentEdit();
+				Click(form, "tabFav", "btnApplyChanges");
+			}
+			Assert.Equal(new string[] {
+				"GeneralSettings.setPlayerName \"Tester\"",
+				"GeneralSettings.setServerFilter \"\" 0",
+				"GeneralSettings.addFavouriteServer \"127.0.0.1\" 29900 \"Alpha Two\"",
+				"GeneralSettings.addFavouriteServer \"127.0.0.2\" 16865 \"Beta\"",
+				"GeneralSettings.addFavouriteServer \"127.0.0.6\" 29901 \"New\"",
+				"addFavouriteServer \"127.0.0.3\" 29902 \"Bare\"",
+				"GeneralSettings.addServerHistory \"127.0.0.4\" 29900 \"Gamma\" 0",
+				"GeneralSettings.addServerHistory \"127.0.0.5\" 29901 \"Delta\" 0",
+				"GeneralSettings.setViewDistance 1" }, File.ReadAllLines(general));
+		}
+
+		[Fact]
+		public void CleanHistoryRemovesTheHistoryLines()
+		{
+			using (Form1 form = Open())
+			{
+				Choose(form, "tabGeneral", "cmbHistory", "0001");
+				Click(form, "tabGeneral", "btnCleanHistory");
+				Assert.Equal("Removed: Gamma\nRemoved: Delta\n", Field<RichTextBox>(form, "txtHistory").Text);
+			}
+			Assert.Equal(new string[] {
+				"GeneralSettings.setPlayerName \"Tester\"",
+				"GeneralSettings.setServerFilter \"\" 0",
+				"GeneralSettings.addFavouriteServer \"127.0.0.1\" 29900 \"Alpha\"",
+				"GeneralSettings.addFavouriteServer \"127.0.0.2\" 16865 \"Beta\"",
+				"addFavouriteServer \"127.0.0.3\" 29902 \"Bare\"",
+				"GeneralSettings.setViewDistance 1" }, File.ReadAllLines(general));
 		}
 	}
 }
