@@ -355,7 +355,7 @@ namespace BattlefieldCleaner
 		{
 			sDir = pDir + "\\LogoCache"; //Locating logo cache directory
 			// Only subfolders are deleted; loose files in the cache stay. delCtr counts folders.
-			dirList = Directory.GetDirectories(sDir);
+			string [] dirList = Directory.GetDirectories(sDir);
 			txtLogoResults.Text = txtLogoResults.Text+"Files Found:  \n\n";
 			status.Text = "Cleaning Logo Cache";
 			delCtr = 0;
@@ -378,7 +378,7 @@ namespace BattlefieldCleaner
 			if (sel == DialogResult.OK)
 			{
 				// Look for folders in the selected directory.
-				dirList = Directory.GetDirectories(folderDlg.SelectedPath);
+				string [] dirList = Directory.GetDirectories(folderDlg.SelectedPath);
 				for (int i=0; i < dirList.Length; i++)
 				{
 					// The first subfolder whose path contains "mods" becomes bf2Dir. Movies are

@@ -246,5 +246,18 @@ namespace BattlefieldCleaner.Tests
 				"addFavouriteServer \"127.0.0.3\" 29902 \"Bare\"",
 				"GeneralSettings.setViewDistance 1" }, File.ReadAllLines(general));
 		}
+		[Fact]
+		public void CleanLogoCacheAndFindFolderKeepTheProfileList()
+		{
+			using (Form1 form = Open())
+			{
+				Click(form, "tabLogo", "btnCleanLogo");
+				FindFolder(form, "Game");
+				Choose(form, "tabFav", "cmbProfiles", "0001");
+				Assert.Equal(2, GridRows(form).Length);
+				Choose(form, "tabFav", "cmbProfiles", "Default");
+				Assert.Empty(GridRows(form));
+			}
+		}
 	}
 }
