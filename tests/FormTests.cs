@@ -19,6 +19,16 @@ namespace BattlefieldCleaner.Tests
 		private static readonly string game = Path.Combine(home, "Game");
 		private static readonly string logo = Path.Combine(bf2, "LogoCache");
 		private static readonly string general = Path.Combine(bf2, "Profiles", "0001", "General.con");
+		// 0001's General.con: two favourites after the filter, a favourite line with no prefix, two history lines.
+		private static readonly string[] sample = {
+			"GeneralSettings.setPlayerName \"Tester\"",
+			"GeneralSettings.setServerFilter \"\" 0",
+			"GeneralSettings.addFavouriteServer \"127.0.0.1\" 29900 \"Alpha\"",
+			"GeneralSettings.addFavouriteServer \"127.0.0.2\" 16865 \"Beta\"",
+			"addFavouriteServer \"127.0.0.3\" 29902 \"Bare\"",
+			"GeneralSettings.addServerHistory \"127.0.0.4\" 29900 \"Gamma\" 0",
+			"GeneralSettings.addServerHistory \"127.0.0.5\" 29901 \"Delta\" 0",
+			"GeneralSettings.setViewDistance 1" };
 
 		public FormTests()
 		{
@@ -39,15 +49,7 @@ namespace BattlefieldCleaner.Tests
 				"GeneralSettings.setServerFilter \"\" 0",
 				"GeneralSettings.addFavouriteServer \"127.0.0.9\" 29900 \"Stock\"" });
 			Directory.CreateDirectory(Path.GetDirectoryName(general));
-			File.WriteAllLines(general, new string[] {
-				"GeneralSettings.setPlayerName \"Tester\"",
-				"GeneralSettings.setServerFilter \"\" 0",
-				"GeneralSettings.addFavouriteServer \"127.0.0.1\" 29900 \"Alpha\"",
-				"GeneralSettings.addFavouriteServer \"127.0.0.2\" 16865 \"Beta\"",
-				"addFavouriteServer \"127.0.0.3\" 29902 \"Bare\"",
-				"GeneralSettings.addServerHistory \"127.0.0.4\" 29900 \"Gamma\" 0",
-				"GeneralSettings.addServerHistory \"127.0.0.5\" 29901 \"Delta\" 0",
-				"GeneralSettings.setViewDistance 1" });
+			File.WriteAllLines(general, sample);
 		}
 
 		private static T Field<T>(Form1 form, string name)
@@ -172,6 +174,7 @@ namespace BattlefieldCleaner.Tests
 				Assert.EndsWith("Movies Have Already Been Disabled", text.Text);
 			}
 		}
+
 		[Fact]
 		public void CleanLogoCacheDeletesItsSubfoldersOnly()
 		{
@@ -217,16 +220,12 @@ namespace BattlefieldCleaner.Tests
 				rows.EndCurrentEdit();
 				Click(form, "tabFav", "btnApplyChanges");
 			}
-			Assert.Equal(new string[] {
-				"GeneralSettings.setPlayerName \"Tester\"",
-				"GeneralSettings.setServerFilter \"\" 0",
+			// The grid's favourites follow the filter line in place of the old ones.
+			Assert.Equal(sample.Take(2).Concat(new string[] {
 				"GeneralSettings.addFavouriteServer \"127.0.0.1\" 29900 \"Alpha Two\"",
 				"GeneralSettings.addFavouriteServer \"127.0.0.2\" 16865 \"Beta\"",
-				"GeneralSettings.addFavouriteServer \"127.0.0.6\" 29901 \"New\"",
-				"addFavouriteServer \"127.0.0.3\" 29902 \"Bare\"",
-				"GeneralSettings.addServerHistory \"127.0.0.4\" 29900 \"Gamma\" 0",
-				"GeneralSettings.addServerHistory \"127.0.0.5\" 29901 \"Delta\" 0",
-				"GeneralSettings.setViewDistance 1" }, File.ReadAllLines(general));
+				"GeneralSettings.addFavouriteServer \"127.0.0.6\" 29901 \"New\"" }).Concat(sample.Skip(4)),
+				File.ReadAllLines(general));
 		}
 
 		[Fact]
@@ -238,14 +237,9 @@ namespace BattlefieldCleaner.Tests
 				Click(form, "tabGeneral", "btnCleanHistory");
 				Assert.Equal("Removed: Gamma\nRemoved: Delta\n", Field<RichTextBox>(form, "txtHistory").Text);
 			}
-			Assert.Equal(new string[] {
-				"GeneralSettings.setPlayerName \"Tester\"",
-				"GeneralSettings.setServerFilter \"\" 0",
-				"GeneralSettings.addFavouriteServer \"127.0.0.1\" 29900 \"Alpha\"",
-				"GeneralSettings.addFavouriteServer \"127.0.0.2\" 16865 \"Beta\"",
-				"addFavouriteServer \"127.0.0.3\" 29902 \"Bare\"",
-				"GeneralSettings.setViewDistance 1" }, File.ReadAllLines(general));
+			Assert.Equal(sample.Take(5).Concat(sample.Skip(7)), File.ReadAllLines(general));
 		}
+
 		[Fact]
 		public void CleanLogoCacheAndFindFolderKeepTheProfileList()
 		{
