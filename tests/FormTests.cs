@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using BattlefieldCleaner;
 using Xunit;
 
 namespace BattlefieldCleaner.Tests
@@ -112,12 +111,20 @@ namespace BattlefieldCleaner.Tests
 		}
 
 		/// <summary>
+		/// The rows that the grid shows, as the grid itself is bound to them.
+		/// </summary>
+		private static CurrencyManager GridList(DataGrid grid)
+		{
+			return (CurrencyManager)grid.BindingContext[grid.DataSource, grid.DataMember];
+		}
+
+		/// <summary>
 		/// The favourites grid's rows as "name|IP|port", read through the grid.
 		/// </summary>
 		private static string[] GridRows(Form1 form)
 		{
 			DataGrid grid = Field<DataGrid>(form, "tblFavs");
-			int count = grid.BindingContext[grid.DataSource, grid.DataMember].Count;
+			int count = GridList(grid).Count;
 			return Enumerable.Range(0, count).Select(i => grid[i, 0] + "|" + grid[i, 1] + "|" + grid[i, 2]).ToArray();
 		}
 
@@ -130,7 +137,7 @@ namespace BattlefieldCleaner.Tests
 					Field<TabControl>(form, "tabMain").TabPages.Cast<TabPage>().Select(t => t.Text));
 				DataGrid grid = Field<DataGrid>(form, "tblFavs");
 				Assert.Equal(new string[] { "Server Name", "I.P.", "Port" },
-					grid.BindingContext[grid.DataSource, grid.DataMember].GetItemProperties().Cast<System.ComponentModel.PropertyDescriptor>().Select(p => p.Name));
+					GridList(grid).GetItemProperties().Cast<System.ComponentModel.PropertyDescriptor>().Select(p => p.Name));
 			}
 		}
 
@@ -212,7 +219,7 @@ namespace BattlefieldCleaner.Tests
 				DataGrid grid = Field<DataGrid>(form, "tblFavs");
 				grid[0, 0] = "Alpha Two";
 				// A new row, as typing into the grid's last line makes one.
-				CurrencyManager rows = (CurrencyManager)grid.BindingContext[grid.DataSource, grid.DataMember];
+				CurrencyManager rows = GridList(grid);
 				rows.AddNew();
 				grid[2, 0] = "New";
 				grid[2, 1] = "127.0.0.6";
