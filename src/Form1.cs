@@ -194,6 +194,15 @@ namespace BattlefieldCleaner
 				{
 					MessageBox.Show("File Not Found: ", sFile);
 				}
+				finally
+				{
+					// After an error the profile is still open; closing it again after a normal
+					// run does nothing.
+					if (inFile != null)
+					{
+						inFile.Close();
+					}
+				}
 			}
 		}
 
@@ -220,7 +229,7 @@ namespace BattlefieldCleaner
 				try
 				{
 					inFile = new FileStream(sFile, FileMode.Open, FileAccess.Read);
-					outFile = new FileStream(sFile+"bak", FileMode.OpenOrCreate, FileAccess.Write);
+					outFile = new FileStream(sFile+"bak", FileMode.Create, FileAccess.Write);
 					writer = new StreamWriter(outFile);
 					reader = new StreamReader(inFile);
 					while(true)
@@ -281,6 +290,19 @@ namespace BattlefieldCleaner
 					e1 = e2;
 					MessageBox.Show("Error: "+e1);
 				}
+				finally
+				{
+					// After an error the profile and its backup are still open; closing them again
+					// after a normal run does nothing.
+					if (inFile != null)
+					{
+						inFile.Close();
+					}
+					if (outFile != null)
+					{
+						outFile.Close();
+					}
+				}
 				status.Text = "Battlefield 2 Cleaner v2.0 By Ralvivia";
 			}
 		}
@@ -308,7 +330,7 @@ namespace BattlefieldCleaner
 				try
 				{
 					inFile = new FileStream(sFile, FileMode.Open, FileAccess.Read);
-					outFile = new FileStream(sFile+"bak", FileMode.OpenOrCreate, FileAccess.Write);
+					outFile = new FileStream(sFile+"bak", FileMode.Create, FileAccess.Write);
 					writer = new StreamWriter(outFile);
 					reader = new StreamReader(inFile);
 					while(true)
@@ -347,6 +369,19 @@ namespace BattlefieldCleaner
 				{
 					MessageBox.Show("Error");
 				}
+				finally
+				{
+					// After an error the profile and its backup are still open; closing them again
+					// after a normal run does nothing.
+					if (inFile != null)
+					{
+						inFile.Close();
+					}
+					if (outFile != null)
+					{
+						outFile.Close();
+					}
+				}
 				status.Text = "Battlefield 2 Cleaner v2.0 By Ralvivia";
 			}
 		}
@@ -377,7 +412,9 @@ namespace BattlefieldCleaner
 			DialogResult sel = folderDlg.ShowDialog();
 			if (sel == DialogResult.OK)
 			{
-				// Look for folders in the selected directory.
+				// Look for folders in the selected directory. A folder chosen before no longer counts.
+				found = false;
+				bf2Dir = null;
 				string [] dirList = Directory.GetDirectories(folderDlg.SelectedPath);
 				for (int i=0; i < dirList.Length; i++)
 				{

@@ -225,6 +225,8 @@ namespace BattlefieldCleaner.Tests
 				grid[2, 1] = "127.0.0.6";
 				grid[2, 2] = "16568";
 				rows.EndCurrentEdit();
+				// A backup left over from an earlier failed run, longer than the new profile.
+				File.WriteAllText(general + "bak", new string('x', 1000));
 				Click(form, "tabFav", "btnApplyChanges");
 			}
 			// The grid's favourites follow the filter line in place of the old ones.
@@ -241,6 +243,8 @@ namespace BattlefieldCleaner.Tests
 			using (Form1 form = Open())
 			{
 				Choose(form, "tabGeneral", "cmbHistory", "0001");
+				// A backup left over from an earlier failed run, longer than the new profile.
+				File.WriteAllText(general + "bak", new string('x', 1000));
 				Click(form, "tabGeneral", "btnCleanHistory");
 				Assert.Equal("Removed: Gamma\nRemoved: Delta\n", Field<RichTextBox>(form, "txtHistory").Text);
 			}
