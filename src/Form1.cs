@@ -218,7 +218,6 @@ namespace BattlefieldCleaner
 			DataRow r = null;
 			FileStream outFile = null;
 			string info = null;
-			Exception e1 = null;
 			sDir = pDir + "\\Profiles"; //Locating profiles directory
 			prof = cmbProfiles.SelectedIndex;
 			if (prof!= -1 && Directory.Exists(sDir) && File.Exists(profiles[prof]) && dirList[prof].IndexOf("Default") < 0)
@@ -285,9 +284,8 @@ namespace BattlefieldCleaner
 				{
 					MessageBox.Show("File Not Found: ", sFile);
 				}
-				catch(Exception e2)
+				catch(Exception e1)
 				{
-					e1 = e2;
 					MessageBox.Show("Error: "+e1);
 				}
 				finally
